@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BannerSetup : MonoBehaviour
+{
+	public UIWidget menuWidget;
+}
