@@ -87,6 +87,7 @@ public class ProjectInfo : MonoBehaviour
 
 	public static void WriteJSONToFile(string path, JSONNode ParsedJson)
 	{
+		File.WriteAllText(path, ParsedJson.ToString());
 	}
 
 
@@ -130,7 +131,7 @@ public class ProjectInfo : MonoBehaviour
 				}
 			}
 			adbuddiz = new AdbuddizSettings(pHasAdbuddiz, pAdbuddizId, pType, pTimeIntervalOfCall, pNumberIntervalOfCall);
-			googleAnalytics = new GoogleAnalyticsSettings(pHasGA,pGATrackingCode);
+			googleAnalytics = new GoogleAnalyticsSettings(pHasGA,pGATrackingCode, bundle, bundleVersion);
 			admob = new AdmobSettings(pHasAdmob, pAdmobId);
 			googlePlayService = new GooglePlayServiceSettings(pHasGooglePlayService);
 
@@ -266,11 +267,14 @@ public class ProjectInfo : MonoBehaviour
 		{
 			bool 			isEnabled 	= false;
 			string androidTrackingCode = string.Empty;
+			string bundle, bundleVersion;
 			
-			public GoogleAnalyticsSettings(bool pIsEnabled, string pAndroidTrackingCode)
+			public GoogleAnalyticsSettings(bool pIsEnabled, string pAndroidTrackingCode, string pBundle, string pBundleVersion)
 			{
 				isEnabled 	= pIsEnabled;
 				androidTrackingCode = pAndroidTrackingCode;
+				bundle = pBundle;
+				bundleVersion = pBundleVersion;
 				Inititalize();
 			}
 
@@ -281,8 +285,8 @@ public class ProjectInfo : MonoBehaviour
 					return;
 				}
 				GoogleAnalyticsV3.instance.androidTrackingCode = androidTrackingCode;
-				GoogleAnalyticsV3.instance.bundleIdentifier = ProjectInfo.BuildSettings.bundle;
-				GoogleAnalyticsV3.instance.bundleVersion = ProjectInfo.BuildSettings.bundleVersion;
+				GoogleAnalyticsV3.instance.bundleIdentifier = bundle;
+				GoogleAnalyticsV3.instance.bundleVersion = bundleVersion;
 			}
 
 			public void LogEvent (string pEventCategory, string pEventAction, string pEventLabel, long pValue)
@@ -325,18 +329,34 @@ public class ProjectInfo : MonoBehaviour
 
 			public void ReportScore(long value, string codeOfTable)
 			{
+				if (isEnabled)
+				{
+					Social.ReportScore(value, codeOfTable, success => { });
+				}
 			}
 
 			public void ReportAchievement(string achievementID, double progress)
 			{
+				if (isEnabled)
+				{
+					Social.ReportProgress(achievementID, progress, success => { });
+				}
 			}
 
 			public void ShowAchievementsUI()
 			{
+				if (isEnabled)
+				{
+					Social.ShowAchievementsUI();
+				}
 			}
 			
 			public void ShowLeaderboardUI()
 			{
+				if (isEnabled)
+				{
+					Social.ShowLeaderboardUI();
+				}
 			}
 		}
 	}
