@@ -34,8 +34,5 @@ public class GoogleAnalyticsV3
 	public void LogEvent(string category, string action, string label, long value) => Hit($"event {category} {action} {label} {value}");
 	public void LogScreen(string title) => Hit("screen " + title);
 
-	/// <summary>
-	/// A hit carries the tracking code, bundle id and version, as the real one does.
-	/// </summary>
 	void Hit(string what) => Console.WriteLine($"GoogleAnalytics {what} ({androidTrackingCode ?? "null"}, {bundleIdentifier ?? "null"}, {bundleVersion ?? "null"})");
 }

@@ -14,9 +14,7 @@ namespace UnityEngine
 	{
 		bool destroyed;
 
-		/// <summary>
-		/// Takes the object out of the scene; from then on it compares equal to null, as in Unity.
-		/// </summary>
+		// From then on the object compares equal to null, as in Unity.
 		public static void Destroy(Object obj)
 		{
 			obj.destroyed = true;
@@ -27,8 +25,6 @@ namespace UnityEngine
 
 		public static bool operator ==(Object a, Object b) => a is null || !a.Alive ? b is null || !b.Alive : ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public override bool Equals(object other) => other is Object o && this == o;
-		public override int GetHashCode() => base.GetHashCode();
 	}
 
 	public class GameObject : Object
@@ -97,10 +93,7 @@ namespace UnityEngine
 		internal bool started;
 		internal readonly Dictionary<IEnumerator, (float due, int frame)> coroutines = new Dictionary<IEnumerator, (float, int)>();
 
-		/// <summary>
-		/// Runs the routine's next step at once; after WaitForSeconds the player loop runs the one
-		/// after once Time.time has moved that far on, after any other yield in the next frame.
-		/// </summary>
+		// Runs the next step now; the player loop runs the one after once WaitForSeconds has passed, else next frame.
 		public void StartCoroutine(IEnumerator routine)
 		{
 			if (!routine.MoveNext())
@@ -134,19 +127,14 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>
-	/// Reads a file:// or http:// URL at once; a coroutine that yields it goes on next frame.
-	/// </summary>
+	// Reads a file:// or http:// URL at once.
 	public class WWW
 	{
 		public readonly string text;
 
 		public WWW(string url)
 		{
-			using (System.Net.WebClient client = new System.Net.WebClient())
-			{
-				text = client.DownloadString(url);
-			}
+			text = new System.Net.WebClient().DownloadString(url);
 		}
 	}
 
@@ -194,10 +182,7 @@ namespace UnityEngine
 			Enum.TryParse(CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0], out SystemLanguage language) ? language : SystemLanguage.Unknown;
 	}
 
-	/// <summary>
-	/// Keeps its keys as "key=value" lines in PlayerPrefs.txt in the working folder, so that a later
-	/// launch sees what an earlier one saved.
-	/// </summary>
+	// "key=value" lines in the working folder, kept from one launch to the next.
 	public static class PlayerPrefs
 	{
 		const string FileName = "PlayerPrefs.txt";
@@ -230,16 +215,11 @@ namespace UnityEngine
 		public static void ShowLeaderboardUI() => Console.WriteLine("Social ShowLeaderboardUI");
 	}
 
-	/// <summary>
-	/// The editor's part of the player: runs the scene's frames and starts a new scene.
-	/// </summary>
 	public static class PlayerLoop
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 
-		/// <summary>
-		/// Destroys every object, and with them their coroutines, and sets the clocks to zero, as a launch starts.
-		/// </summary>
+		// Destroys every object, and their coroutines, and sets the clocks to zero, as a launch does.
 		public static void NewScene()
 		{
 			foreach (GameObject gameObject in objects.ToArray())
@@ -250,10 +230,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 		}
 
-		/// <summary>
-		/// One frame: Start once per behaviour, then Update, the coroutines that are due, LateUpdate;
-		/// inactive objects get none.
-		/// </summary>
+		// Start once per behaviour, Update, the coroutines that are due, LateUpdate; inactive objects get none.
 		public static void RunFrame(float deltaTime)
 		{
 			Time.deltaTime = deltaTime;

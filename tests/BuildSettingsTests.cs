@@ -1,6 +1,4 @@
 using System.Globalization;
-using System.IO;
-using System.Linq;
 using SimpleJSON;
 using UnityEngine;
 using Xunit;
