@@ -18,11 +18,11 @@ public class SmoothFollow2D : MonoBehaviour
 	void Update()
 	{
 		if(NGameMenu.Instance.State == NGameMenu.GameState.PLAYING)
-			LateUpdate();
+			FollowTarget();
 	}
 
 
-	void LateUpdate()
+	void FollowTarget()
 	{
 		// Only y moves, easing toward 1.3 units above the target; curVelY carries velocity between
 		// frames.

@@ -58,17 +58,19 @@ public class SceneJobsTests : SceneTest
 		Assert.True(first != null && later == null);
 	}
 
-	[Fact]
-	public void CameraEasesToTargetPlusOnePointThree()
+	[Theory]
+	[InlineData(NGameMenu.GameState.PLAYING, 3.3f)]
+	[InlineData(NGameMenu.GameState.MENU, 0f)]
+	public void CameraEasesToTargetPlusOnePointThreeWhilePlaying(NGameMenu.GameState state, float y)
 	{
-		new GameObject("Game menu").AddComponent<NGameMenu>().State = NGameMenu.GameState.PLAYING;
+		new GameObject("Game menu").AddComponent<NGameMenu>().State = state;
 		SmoothFollow2D follow = new GameObject("Camera").AddComponent<SmoothFollow2D>();
 		follow.target = new GameObject("Player").transform;
 		follow.target.position = new Vector3(0f, 2f, 0f);
 		follow.transform.position = new Vector3(4f, 0f, -10f);
 		follow.damperY = 0.3f;
 		RunFrames(3f, 1f / 60f);
-		Assert.InRange(follow.transform.position.y, 3.29f, 3.31f);
+		Assert.InRange(follow.transform.position.y, y - 0.01f, y + 0.01f);
 		Assert.Equal((4f, -10f), (follow.transform.position.x, follow.transform.position.z));
 	}
 
