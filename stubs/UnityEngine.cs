@@ -230,7 +230,7 @@ namespace UnityEngine
 			Time.frameCount = 0;
 		}
 
-		// Start once per behaviour, Update, the coroutines that are due, LateUpdate; inactive objects get none.
+		// Start once per behaviour, Update, then the coroutines that are due; inactive objects get none.
 		public static void RunFrame(float deltaTime)
 		{
 			Time.deltaTime = deltaTime;
@@ -256,7 +256,6 @@ namespace UnityEngine
 					}
 				}
 			});
-			ForEachBehaviour(behaviour => Send(behaviour, "LateUpdate"));
 		}
 
 		static void ForEachBehaviour(Action<MonoBehaviour> message)
