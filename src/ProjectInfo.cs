@@ -240,14 +240,14 @@ public class ProjectInfo : MonoBehaviour
 			{
 				isEnabled 	= pIsEnabled;
 				id			= pId;
-				Inititalize();
+				Initialize();
 			}
 			
 			public bool IsEnabled { get { return isEnabled; } }
 			public string ID { get { return id; } }
 			
 			#region Methods
-			public void Inititalize()
+			public void Initialize()
 			{
 				// A disabled AdMob is still switched off explicitly on the shared instance rather
 				// than just left untouched.
@@ -275,10 +275,10 @@ public class ProjectInfo : MonoBehaviour
 				androidTrackingCode = pAndroidTrackingCode;
 				bundle = pBundle;
 				bundleVersion = pBundleVersion;
-				Inititalize();
+				Initialize();
 			}
 
-			public void Inititalize()
+			public void Initialize()
 			{
 				if (!isEnabled)
 				{
