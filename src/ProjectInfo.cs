@@ -107,14 +107,14 @@ public class ProjectInfo : MonoBehaviour
 		private GoogleAnalyticsSettings googleAnalytics;
 		private GooglePlayServiceSettings googlePlayService;
 		
-		public Build(string bun, string pBundleVersion, string plat, JSONArray languages, 
+		public Build(string pBundle, string pBundleVersion, string pPlatform, JSONArray languages, 
 		             bool pHasAdmob, string pAdmobId, string pAdbuddizId,
 		             bool pHasAdbuddiz, AdbuddizSettings.TypeOfEmergence pType, float pTimeIntervalOfCall, int pNumberIntervalOfCall,
 		             bool pHasGA, string pGATrackingCode, bool pHasGooglePlayService)
 		{
-			bundle = bun;
+			bundle = pBundle;
 			bundleVersion = pBundleVersion;
-			platform = plat;
+			platform = pPlatform;
 
 			// An unknown key is logged and its slot keeps default(SystemLanguage). The array
 			// length always equals the JSON array length.
