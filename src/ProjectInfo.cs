@@ -154,7 +154,7 @@ public class ProjectInfo : MonoBehaviour
 			string			id;
 
 			TypeOfEmergence typeOfEmergence;
-			float			lastTimeVisited;
+			float			lastTimeShown;
 			int				currentNumberInterval;
 			
 			public AdbuddizSettings(bool pIsEnable, string pId, TypeOfEmergence pTypeOfEmergence, float pTimeIntervalOfCall, int pNumberIntervalOfCall)
@@ -168,7 +168,7 @@ public class ProjectInfo : MonoBehaviour
 				numberIntervalOfCall = pNumberIntervalOfCall;
 
 				currentNumberInterval = numberIntervalOfCall;
-				lastTimeVisited = 0f;
+				lastTimeShown = 0f;
 
 				Initialize ();
 			}
@@ -217,14 +217,14 @@ public class ProjectInfo : MonoBehaviour
 				{
 					// The timer starts at zero, so with an interval of 60 no ad shows during the
 					// first 60 seconds after startup. Real time ignores Time.timeScale.
-					float currentTimeInterval = Time.realtimeSinceStartup - lastTimeVisited;
+					float currentTimeInterval = Time.realtimeSinceStartup - lastTimeShown;
 					if(currentTimeInterval >= timeIntervalOfCall)
 					{
 						AdBuddizBinding.ShowAd();
 						
 						// The timer is reset only when an ad is shown. Calls skipped inside the
 						// interval do not push the next ad back.
-						lastTimeVisited = Time.realtimeSinceStartup;
+						lastTimeShown = Time.realtimeSinceStartup;
 					}
 				}
 			}
