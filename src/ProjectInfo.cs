@@ -66,19 +66,19 @@ public class ProjectInfo : MonoBehaviour
 		
 		// Only the first entry of build_params is used; any others are ignored.
 		JSONNode nBuild = BuildsInfo["build_params"].AsArray[0];
-		BuildSettings = new Build((string)nBuild["Bundle"],
-		                          (string)nBuild["BundleVersion"],
-		                          (string)nBuild["Platform"],
+		BuildSettings = new Build(nBuild["Bundle"],
+		                          nBuild["BundleVersion"],
+		                          nBuild["Platform"],
 		                          nBuild["Languages"].AsArray,
 		                          nBuild["HasAdmobBanner"].AsBool,
-		                          (string)nBuild["AdmobBannerID"],
-		                          (string)nBuild["AdbuddizBannerID"],
+		                          nBuild["AdmobBannerID"],
+		                          nBuild["AdbuddizBannerID"],
 		                          nBuild["HasAdbuddizBanner"].AsBool,
 		                          (Build.AdbuddizSettings.TypeOfEmergence) nBuild["AdbuddizIntervalType"].AsInt,
 		                          nBuild["AdbuddizTimeInterval"].AsFloat,
 		                          nBuild["AdbuddizNumberInterval"].AsInt,
 		                          nBuild["HasGoogleAnalytics"].AsBool,
-		                          (string)nBuild["GoogleAnalyticsAndroidTrackingCode"],
+		                          nBuild["GoogleAnalyticsAndroidTrackingCode"],
 		                          nBuild["HasGooglePlayService"].AsBool);
 		
 		//Instantiate local singleton and store info about GUI texts.
