@@ -69,7 +69,7 @@ public class StartPopup : MonoBehaviour
     IEnumerator LoadTimer()
     {
         float timer = 0;
-        while (state < 3)
+        while (state < loadStates.Length)
         {
             if (isBannerLoaded)
                 timer = UnityEngine.Random.Range(1.0f, 3.0f);
@@ -77,7 +77,6 @@ public class StartPopup : MonoBehaviour
                 timer = UnityEngine.Random.Range(7.0f, 14.0f);
             // 3584 divided by the step time, e.g. 7 s gives 512 and 14 s gives 256.
             loading.speed = (256.0f * 14.0f) / timer;
-            // The post-increment and the loop bound of 3 keep the index within the three entries.
             centerText.text = loadStates[state++];
             yield return new WaitForSeconds(timer);
         }
