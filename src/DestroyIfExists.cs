@@ -6,10 +6,6 @@ using UnityEngine;
 public class DestroyIfExists : MonoBehaviour
 {
     static DestroyIfExists instance;
-    public DestroyIfExists()
-    {
-
-    }
 	// Use this for initialization
 	void Start () {
         if (instance != null)
